@@ -21,6 +21,7 @@ namespace AlphabetForKids
         private int mathNum1, mathNum2, correctMathAnswer;
         private string mathOp = "+";
         private System.Random random = new System.Random();
+        private DispatcherTimer nextProblemTimer;
         #endregion
         private MediaPlayer bgPlayer = new MediaPlayer();
 
@@ -249,11 +250,13 @@ namespace AlphabetForKids
                     TxtMathResult.Foreground = System.Windows.Media.Brushes.Green;
                     TxtMathResult.Text = "🎉 Молодец, " + userName + "! Всё верно!";
 
-                    // A new timer is made on every correct check, so pressing the button again
-                    // during the 1.5 s pause starts another timer and the problem is replaced more
-                    // than once. Each tick stops its own timer, so every one fires only once.
+                    // A correct check stops the timer still pending from an earlier one, so the
+                    // problem is replaced once, 1.5 s after the last correct check. Each tick stops
+                    // its own timer, so every one fires only once.
+                    nextProblemTimer?.Stop();
                     DispatcherTimer timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(1.5) };
                     timer.Tick += (s, args) => { timer.Stop(); GenerateNewMathProblem(); };
+                    nextProblemTimer = timer;
                     timer.Start();
                 }
                 else
