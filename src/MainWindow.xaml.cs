@@ -6,8 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
-using System.CodeDom.Compiler;
-using System.Windows.Markup;
 
 namespace AlphabetForKids
 {
