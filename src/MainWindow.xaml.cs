@@ -9,7 +9,7 @@ using System.Windows.Media.Animation;
 
 namespace AlphabetForKids
 {
-    public partial class MainWindow : System.Windows.Window
+    public partial class MainWindow : Window
     {
         #region Приватные поля
         private string userName = "Друг";
@@ -18,7 +18,7 @@ namespace AlphabetForKids
         // Поля для математики
         private int mathNum1, mathNum2, correctMathAnswer;
         private string mathOp = "+";
-        private System.Random random = new System.Random();
+        private Random random = new Random();
         private DispatcherTimer nextProblemTimer;
         #endregion
         private MediaPlayer bgPlayer = new MediaPlayer();
@@ -80,7 +80,7 @@ namespace AlphabetForKids
         {
             try
             {
-                string path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PROMISED FUTURE.mp3");
+                string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PROMISED FUTURE.mp3");
                 // If the file is missing the app runs silently; any failure while opening is
                 // swallowed by the empty catch.
                 if (File.Exists(path))
@@ -98,7 +98,7 @@ namespace AlphabetForKids
             catch { }
         }
 
-        private void VolumeSlider_ValueChanged(object sender, System.Windows.RoutedPropertyChangedEventArgs<double> e)
+        private void VolumeSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // The slider lives inside the window, so ValueChanged may fire while the markup is
             // still loading.
@@ -189,7 +189,7 @@ namespace AlphabetForKids
             // Passing null removes the running clock on Rect first; without it, a letter picked
             // mid-animation would keep the old animation's value and setting Rect below would have
             // no visible effect.
-            WritingClip.BeginAnimation(System.Windows.Media.RectangleGeometry.RectProperty, null);
+            WritingClip.BeginAnimation(RectangleGeometry.RectProperty, null);
             WritingClip.Rect = new Rect(0, 0, 0, 500);
 
             // The clip grows from 0 to 1000 units wide over 2.5 s, about 400 units per second,
@@ -205,7 +205,7 @@ namespace AlphabetForKids
             };
             // HoldEnd keeps the clip at full width after 2.5 s, so the letters stay fully shown
             // until the next letter restarts the animation from zero width.
-            WritingClip.BeginAnimation(System.Windows.Media.RectangleGeometry.RectProperty, anim);
+            WritingClip.BeginAnimation(RectangleGeometry.RectProperty, anim);
         }
         #endregion
 
@@ -245,7 +245,7 @@ namespace AlphabetForKids
             {
                 if (userAnswer == correctMathAnswer)
                 {
-                    TxtMathResult.Foreground = System.Windows.Media.Brushes.Green;
+                    TxtMathResult.Foreground = Brushes.Green;
                     TxtMathResult.Text = "🎉 Молодец, " + userName + "! Всё верно!";
 
                     // A correct check stops the timer still pending from an earlier one, so the
@@ -259,13 +259,13 @@ namespace AlphabetForKids
                 }
                 else
                 {
-                    TxtMathResult.Foreground = System.Windows.Media.Brushes.Red;
+                    TxtMathResult.Foreground = Brushes.Red;
                     TxtMathResult.Text = "❌ Неправильно. Попробуй ещё раз!";
                 }
             }
             else
             {
-                TxtMathResult.Foreground = System.Windows.Media.Brushes.Orange;
+                TxtMathResult.Foreground = Brushes.Orange;
                 TxtMathResult.Text = "Введи число!";
             }
         }
