@@ -157,10 +157,7 @@ namespace AlphabetForKids
                     Content = c.ToString(),
                     Style = (Style)FindResource("AnimatedLetterButton")
                 };
-                // A local copy is captured for each button so every handler selects its own
-                // letter.
-                char letter = c;
-                btn.Click += (s, e) => SelectLetter(letter);
+                btn.Click += (s, e) => SelectLetter(c);
                 AlphabetPanel.Children.Add(btn);
             }
         }
